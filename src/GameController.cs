@@ -173,7 +173,7 @@ public class GameController : MonoBehaviour
 		string characterString = string.Empty;
 		// Character variant inside the chosen vehicle prefab, handed to CheckChar on the template
 		// before it is cloned.
-		int a	=PlayerPrefs.GetInt("CharacterNo");
+		int a	=PlayerPrefs.GetInt("PlayerChar");
 
         switch (PersonController.Vehicle)
         {
@@ -400,6 +400,7 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(time);
 
         Pause();
+        UIController.Instance.SetUiType(UIController.UIType.DeathScreen);
 
 		gpui.GameOverButton ();
 
@@ -439,12 +440,13 @@ public class GameController : MonoBehaviour
     public static bool IsPaused { get; private set; }
 
     /// <summary>
-    /// Only sets the flag; Update turns it into timeScale 0 on the next frame.
+    /// Sets the flag and shows the pause menu; Update turns it into timeScale 0 on the next frame.
     /// </summary>
     public static void Pause()
     {
         if (IsPaused) return;
         IsPaused = true;
+        UIController.Instance.SetUiType(UIController.UIType.Pause);
 
         if (!StatsController.Instance.IsGameUpgradedToProVersion)
         {
@@ -455,6 +457,7 @@ public class GameController : MonoBehaviour
     {
         if (!IsPaused) return;
         IsPaused = false;
+        UIController.Instance.SetUiType(UIController.UIType.InGame);
     }
 
     public GUITexture countdownTexture;

@@ -50,6 +50,23 @@ public class LocationMenuController : MonoBehaviour
 	{
 		currentLocation = 0;
 		moving = false;
+		// The list's resting start, by screen-height band; a running slide moves it from here.
+			if (Screen.height <= 520) {
+				startPosition.x = -20;
+			} else if (Screen.height <= 1020) {
+				startPosition.x = -20;
+		
+		} else if (Screen.height > 1020 && Screen.height <= 1100) {
+			startPosition.x = -7f;
+	
+		} else if (Screen.height >= 1100 && Screen.height <= 1200) {
+			startPosition.x = -64.1f;
+		} else if (Screen.height >= 2000) {
+			startPosition.x = -7f;
+		} else {
+			startPosition.x = -7f;
+		
+		}
 		stPos = startPosition;
 		// The list is drawn only when MenuScreen raises this event; OnGUI here draws just the back
 		// button.
@@ -114,7 +131,7 @@ public class LocationMenuController : MonoBehaviour
         // The UI type is reset before the async load so the menu shows the main screen when this
         // scene is next used.
         SelectModeSceneController.Instance.SetUiType(SelectModeSceneController.UIType.MainMenu);
-        Application.LoadLevelAsync("MainSceneggg");
+        Application.LoadLevelAsync("MainScene");
 	}
 	
 
@@ -127,24 +144,6 @@ public class LocationMenuController : MonoBehaviour
 	{
 		GUI.skin = noBordersSkin;
 	
-			// This overwrites startPosition.x on every draw, by screen-height band, so the offset
-			// written by a running slide is replaced here.
-			if (Screen.height <= 520) {
-				startPosition.x = -20;
-			} else if (Screen.height <= 1020) {
-				startPosition.x = -20;
-		
-		} else if (Screen.height > 1020 && Screen.height <= 1100) {
-			startPosition.x = -7f;
-	
-		} else if (Screen.height >= 1100 && Screen.height <= 1200) {
-			startPosition.x = -64.1f;
-		} else if (Screen.height >= 2000) {
-			startPosition.x = -7f;
-		} else {
-			startPosition.x = -7f;
-		
-		}
 		for (int i = 0; i != locationsTextures.Count; i++)
 		{
 			// Page i sits at start + (i+1)*padding.x + i*(padding.width + size.x); e.g. padding.x
@@ -152,10 +151,14 @@ public class LocationMenuController : MonoBehaviour
 			Rect rect = Tools.ScaledRect(startPosition.x + (float)(i + 1) * locationsPadding.x + (float)i * locationsPadding.width + (float)i * locationsSize.x, startPosition.y + (float)(i + 1) * locationsPadding.y, locationsSize.x, locationsSize.y, false, false, true);
 			GUI.BeginGroup(rect);
 			Debug.Log(locationsTextures[i].name + " : " + i + " : " + currentLocation + " : " + handleTap + " : " + (!InputController.Instance.IsTouchHandled));
-			if (GUI.Button(new Rect(0f, 0f, rect.width, rect.height), locationsTextures[i]) && handleTap && !InputController.Instance.IsTouchHandled)
+			if (GUI.Button(new Rect(0f, 0f, rect.width, rect.height), locationsTextures[i]) && handleTap && !InputController.Instance.IsTouchHandled && !GetLocked(i))
 			{
 				AudioController.PlayButtonSound();
 				RunLocation(i);
+			}
+			if (GetLocked(i))
+			{
+				GUI.DrawTexture(Tools.ScaleRect(lockedRect, false, false), lockTexture);
 			}
 			GUI.EndGroup();
 		}

@@ -95,7 +95,7 @@ public class MainMenu : MonoBehaviour {
         }
         else
         {
-            cc = 0;
+            cc = 1;
             StartCoroutine("Cli");
         }
     }

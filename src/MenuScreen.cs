@@ -391,7 +391,7 @@ public class MenuScreen : MonoBehaviour
     float temp;
 
     public void ShowDialog(string label, string message, DialogInfo.DialogButtonsType buttonsType,
-        DialogInfo.DialogEventHandler onYes, DialogInfo.DialogEventHandler onNo, DialogInfo.DialogEventHandler onOk)
+        DialogInfo.DialogEventHandler onYes = null, DialogInfo.DialogEventHandler onNo = null, DialogInfo.DialogEventHandler onOk = null)
     {
         // Only one dialog at a time; further calls while one is shown are dropped with their
         // handlers.

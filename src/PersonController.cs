@@ -463,9 +463,8 @@ public class PersonController : MonoBehaviour
 
 	private float TerrainPartPosition(float time) {
 		float zPos = ZPosition(time);
-		// Eight units of forward distance make one terrain-part index, so TerrainPartPosition
-		// floored is an index.
-		float curvatureCoefficient = 8;
+		// A terrain part is 4 units long, so TerrainPartPosition floored is an index.
+		float curvatureCoefficient = 4;
         
 		return zPos / curvatureCoefficient;
 	}
@@ -1148,12 +1147,14 @@ public class PersonController : MonoBehaviour
         smashed = false;
         alcoholIsOver = false;
         ShowRebirthEffect();
+        blink.Blinking = true;
         // Obstacle immunity lasts RebirthTime seconds, counted by a Waiter component added for
         // each rebirth.
         Waiter waiter = gameObject.AddComponent<Waiter>();
         waiter.WaitingTime = RebirthTime;
         waiter.OnEnd += () => {
             rebirth = false;
+            blink.Blinking = false;
         };
 	}
 
