@@ -22,6 +22,9 @@ public static class Game
     public static void Start(string scene = null, Action prefs = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", PrefsPath);
+        // The pause is static: a test that ended on a death screen would leave the next run paused.
+        if (GameController.IsPaused)
+            GameController.Instance.Reset(2);
         EnginePlayer.Reset();
         File.Delete(PrefsPath);
         log = new StringWriter();
