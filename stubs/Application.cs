@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { EnginePlayer.RequestLoad(name); }
 
-        public static void LoadLevel(int index) { EnginePlayer.RequestLoad(index); }
-
         public static AsyncOperation LoadLevelAsync(string levelName)
         {
             EnginePlayer.RequestLoad(levelName);

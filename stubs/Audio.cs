@@ -39,8 +39,6 @@ namespace UnityEngine
         // A one-shot sound ends at once; it does not change what the source plays.
         public void PlayOneShot(AudioClip clip) { }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-
         internal override void EngineDisabled()
         {
             playing = false;

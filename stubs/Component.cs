@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
         // Whether the component counts as enabled, apart from its object's active state.
         internal virtual bool IsEnabled { get { return true; } }
 

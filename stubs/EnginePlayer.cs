@@ -144,8 +144,6 @@ namespace UnityEngine
             get { return loadedIndex >= 0 && loadedIndex < scenes.Count ? scenes[loadedIndex].Key : ""; }
         }
 
-        internal static int LoadedIndex { get { return loadedIndex; } }
-
         internal static bool IsLoading { get { return pendingLoad >= 0; } }
 
         internal static long NextOrder() { return ++nextOrder; }
@@ -156,16 +154,6 @@ namespace UnityEngine
             if (index < 0)
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            pendingLoad = index;
-        }
-
-        internal static void RequestLoad(int index)
-        {
-            if (index < 0 || index >= scenes.Count)
-            {
-                Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
             pendingLoad = index;

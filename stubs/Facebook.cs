@@ -5,10 +5,6 @@ using System.Collections.Generic;
 
 namespace Facebook.Unity
 {
-    public delegate void InitDelegate();
-
-    public delegate void HideUnityDelegate(bool isUnityShown);
-
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
     public interface IResult
@@ -39,11 +35,10 @@ namespace Facebook.Unity
 
         public static bool IsLoggedIn { get; private set; }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init()
         {
             IsInitialized = true;
             UnityEngine.Debug.Log("Facebook: initialised");
-            if (onInitComplete != null) onInitComplete();
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)

@@ -14,8 +14,6 @@ namespace UnityEngine
             public string Kind { get; internal set; }
             public string Text { get; internal set; }
             public Rect Rect { get; internal set; }
-
-            public override string ToString() { return Kind + " \"" + Text + "\" " + Rect; }
         }
 
         private static GUISkin currentSkin;

@@ -25,7 +25,6 @@ namespace UnityEngine
         public Material material
         {
             get { return textMaterial ?? (textMaterial = new Material()); }
-            set { textMaterial = value; }
         }
     }
 }

@@ -15,18 +15,13 @@ namespace UnityEngine
     {
         public RectOffset() { }
 
+        // Only the top is read here.
         public RectOffset(int left, int right, int top, int bottom)
         {
-            this.left = left;
-            this.right = right;
             this.top = top;
-            this.bottom = bottom;
         }
 
-        public int left { get; set; }
-        public int right { get; set; }
         public int top { get; set; }
-        public int bottom { get; set; }
     }
 
     public class GUIStyleState
@@ -53,7 +48,7 @@ namespace UnityEngine
             alignment = other.alignment;
             normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
             active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
-            padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
+            padding = new RectOffset { top = other.padding.top };
             fixedWidth = other.fixedWidth;
             fixedHeight = other.fixedHeight;
             wordWrap = other.wordWrap;
@@ -65,7 +60,7 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public TextAnchor alignment { get; set; }
         public GUIStyleState normal { get; set; }
-        public GUIStyleState active { get; set; }
+        public GUIStyleState active { get; }
         public RectOffset padding { get; set; }
         public float fixedWidth { get; set; }
         public float fixedHeight { get; set; }
@@ -83,11 +78,11 @@ namespace UnityEngine
             verticalScrollbar = new GUIStyle();
         }
 
-        public Font font { get; set; }
-        public GUIStyle button { get; set; }
-        public GUIStyle label { get; set; }
-        public GUIStyle horizontalSlider { get; set; }
-        public GUIStyle horizontalSliderThumb { get; set; }
-        public GUIStyle verticalScrollbar { get; set; }
+        public Font font { get; }
+        public GUIStyle button { get; }
+        public GUIStyle label { get; }
+        public GUIStyle horizontalSlider { get; }
+        public GUIStyle horizontalSliderThumb { get; }
+        public GUIStyle verticalScrollbar { get; }
     }
 }

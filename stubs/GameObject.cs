@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool persistent;
         private string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

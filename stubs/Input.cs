@@ -37,8 +37,8 @@ namespace UnityEngine
 
     public class Gyroscope
     {
-        // Set by the host.
-        public Vector3 rotationRate { get; set; }
+        // Nothing turns here: always zero.
+        public Vector3 rotationRate { get; }
     }
 
     public static class Input
@@ -47,20 +47,18 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressedNextFrame = new HashSet<KeyCode>();
         private static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
         private static Touch[] currentTouches = new Touch[0];
-        private static Gyroscope gyroscope = new Gyroscope();
+        private static readonly Gyroscope gyroscope = new Gyroscope();
 
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 
         public static int touchCount { get { return currentTouches.Length; } }
 
-        // Set by the host (device tilt).
-        public static Vector3 acceleration { get; set; }
+        // Nothing tilts here: always zero.
+        public static Vector3 acceleration { get; }
 
         public static Gyroscope gyro { get { return gyroscope; } }
 
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-
-        public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
 
         // The default axes: arrows and WASD; other axes read 0.
         public static float GetAxisRaw(string axisName)
@@ -102,8 +100,6 @@ namespace UnityEngine
             pressedNextFrame.Clear();
             touchFrames.Clear();
             currentTouches = new Touch[0];
-            acceleration = Vector3.zero;
-            gyroscope = new Gyroscope();
         }
 
         private static float Axis(KeyCode plus, KeyCode plus2, KeyCode minus, KeyCode minus2)

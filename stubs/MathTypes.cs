@@ -21,10 +21,7 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
-        public override bool Equals(object other) { return other is Vector2 && x == ((Vector2)other).x && y == ((Vector2)other).y; }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
     }
 
@@ -203,8 +200,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(qv, v) * 2f;
             return v + t * q.w + Vector3.Cross(qv, t);
         }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 
     public struct Rect
@@ -212,7 +207,7 @@ namespace UnityEngine
         public float x { get; set; }
         public float y { get; set; }
         public float width { get; set; }
-        public float height { get; set; }
+        public float height { get; }
 
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
@@ -227,11 +222,6 @@ namespace UnityEngine
             float x0 = System.Math.Min(x, x + width), x1 = System.Math.Max(x, x + width);
             float y0 = System.Math.Min(y, y + height), y1 = System.Math.Max(y, y + height);
             return p.x >= x0 && p.x < x1 && p.y >= y0 && p.y < y1;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 
@@ -255,8 +245,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     public static class Mathf

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-        public static implicit operator bool(Object exists) { return IsAlive(exists); }
-
         public override bool Equals(object other)
         {
             if (other is Object) return this == (Object)other;

@@ -6,17 +6,9 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        private bool enabledFlag = true;
-
-        public bool enabled
-        {
-            get { return enabledFlag; }
-            set { enabledFlag = value; }
-        }
-
         public bool isTrigger { get; set; }
 
-        internal bool IsLive { get { return !isDestroyed && enabledFlag && owner.activeInHierarchy; } }
+        internal bool IsLive { get { return !isDestroyed && owner.activeInHierarchy; } }
 
         // World-space axis-aligned bounds.
         internal virtual void GetBounds(out Vector3 min, out Vector3 max)

@@ -66,7 +66,6 @@ namespace UnityEngine
         public Material material
         {
             get { return rendererMaterial ?? (rendererMaterial = new Material()); }
-            set { rendererMaterial = value; }
         }
     }
 

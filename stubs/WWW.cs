@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's web requests (UnityEngine.WWW, WWWForm): a real HTTP GET; WWW_BASE_URL, when set,
 // replaces the scheme, host and port of every request. Not the engine: just enough for the game's scripts to run here.
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -23,9 +22,6 @@ namespace UnityEngine
 
         // The response body once done ("" before, or after an error).
         public string text { get { return isDone && failure == null ? body : ""; } }
-
-        // Null unless the request failed.
-        public string error { get { return isDone ? failure : null; } }
 
         private async Task Fetch(string url)
         {
@@ -54,19 +50,11 @@ namespace UnityEngine
         }
     }
 
-    // Form fields for a POST; nothing here posts one, so the fields are only kept.
+    // Form fields for a POST; nothing here posts one, so the fields are not kept.
     public sealed class WWWForm
     {
-        private readonly List<string> fields = new List<string>();
+        public void AddField(string fieldName, string value) { }
 
-        public void AddField(string fieldName, string value)
-        {
-            fields.Add(fieldName);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            fields.Add(fieldName);
-        }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { }
     }
 }
