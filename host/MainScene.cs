@@ -126,7 +126,7 @@ public static class MainScene
         skyboxes.survivalSkybox = SkyMaterial("SkyboxSurvival");
         game.normalSkybox = SkyMaterial("SkyboxNormal");
         game.survivalSkybox = skyboxes.survivalSkybox;
-        game.timeScale = 1;
+        game.timeScale = 1.8f;
 
         buildings.environments = new List<BuildingsController.Environment>
         {

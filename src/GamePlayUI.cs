@@ -282,9 +282,11 @@ public class GamePlayUI : MonoBehaviour
         return deff;
     }
 
-    //Activate GamePlay Panel And Set Others Inactive
+    //Activate GamePlay Panel And Set Others Inactive; a save-me countdown still running is stopped
     void GotoGamePlayPanel()
     {
+        StopCoroutine("CountDown");
+        forcePlay = false;
         aSource.clip = GamePlayBGMClip;
         aSource.Play();
 

@@ -23,7 +23,7 @@ public class OptionsScene : MonoBehaviour
         else
             TurnOffTutorialMode();
 
-        musicBar.value = PlayerPrefs.GetFloat("MusicVolume", 1f);
+        musicBar.value = PlayerPrefs.GetFloat("MusicVolume", 0.7f);
         soundBar.value = PlayerPrefs.GetFloat("AudioVolume", 0.7f);
 
     }

@@ -930,7 +930,8 @@ public class PersonController : MonoBehaviour
         turningTime = 1 / (asideMovingSpeed * SpeedCoefficient);
         Tools.SetAnimationDuration(CharacterAnimation, "right", turningTime);
         Tools.SetAnimationDuration(CharacterAnimation, "left", turningTime);
-        Motion m = Motion.AddMotion(Person.gameObject, Motion.MotionType.Position, Motion.BehaviourType.To, Motion.FunctionType.Smooth, turningTime, 0, new Vector3(CurrentStripe * stripeWidth, 0, 0), Vector3.zero, true);
+        // The lane change ends at the resting height (raised during a wormhole flight), not at 0.
+        Motion m = Motion.AddMotion(Person.gameObject, Motion.MotionType.Position, Motion.BehaviourType.To, Motion.FunctionType.Smooth, turningTime, 0, new Vector3(CurrentStripe * stripeWidth, Person.localPosition.y + stationaryYPos - Person.position.y, 0), Vector3.zero, true);
         m.OnEnd += () =>
         {
             turning = 0;

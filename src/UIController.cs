@@ -303,8 +303,9 @@ public class UIController : MonoBehaviour
         if (AudioController.ButtonSound(Tools.ScaledRect(pauseButtonsPos.x, pauseButtonsPos.y + additionalPaddingY, buttonsSize.x, buttonsSize.y)
                          , "Play Again"))
         {
-            // Reset(1) is used for the Play Again and New Game buttons, Reset(0) for Main Menu.
-            GameController.Instance.Reset(1);
+            // Play Again and New Game start the new game through GamePlayUI, which goes back to
+            // its play panel and calls Reset(1); Reset(0) is used for Main Menu.
+            GameObject.FindGameObjectWithTag("Canvas").GetComponent<GamePlayUI>().NewGameGO();
         }
 
         additionalPaddingY += buttonsPaddingY;
@@ -408,7 +409,7 @@ public class UIController : MonoBehaviour
         if (AudioController.ButtonSound(Tools.ScaledRect(pauseButtonsPos.x, pauseButtonsPos.y + additionalPaddingY, buttonsSize.x, buttonsSize.y)
                         , "Resume", myButtonStyle) && handleTap)
         {
-            GameController.Resume();
+            GameObject.FindGameObjectWithTag("Canvas").GetComponent<GamePlayUI>().ResumeButton();
         }
 
         additionalPaddingY += buttonsPaddingY;
@@ -419,7 +420,7 @@ public class UIController : MonoBehaviour
 			// New Game and Main Menu both ask for confirmation, and Reset runs only from the Yes
 			// callback.
 			pausedMenu.GetComponent<MenuScreen>().ShowDialog("Wise Decision?", "Are you sure you want to start a new game?\nYour progress would be lost.", MenuScreen.DialogInfo.DialogButtonsType.YesNo, () => {
-				GameController.Instance.Reset(1);
+				GameObject.FindGameObjectWithTag("Canvas").GetComponent<GamePlayUI>().NewGameGO();
 			});	
         }
 

@@ -51,6 +51,12 @@ public static class Game
             EnginePlayer.Frame();
     }
 
+    /// <summary>Game time in a run, which plays at GameController's time scale.</summary>
+    public static void Play(float seconds)
+    {
+        Frames(seconds / GameController.Instance.timeScale);
+    }
+
     public static T Find<T>(string objectName) where T : Component
     {
         return GameObject.Find(objectName).GetComponent<T>();

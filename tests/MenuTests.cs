@@ -119,6 +119,7 @@ public class MenuTests
         Game.Load("MainMenu");
         Game.Load("Options");
         Assert.True(music.isPlaying);
+        Assert.Equal(0.7f, music.volume); // opening Options on a fresh install keeps the default
         Game.Find<OptionsScene>("Options").musicBar.value = 0.3f;
         Assert.Equal(0.3f, music.volume);
         Game.Load("MainScene");

@@ -65,7 +65,7 @@ public class RunRulesTests
         Game.Frames(seconds);
         Hit();
         Assert.True(PersonController.stopped);
-        Game.Frames(3f);
+        Game.Play(3f);
         return StatsController.Instance.Score;
     }
 
@@ -149,7 +149,7 @@ public class RunRulesTests
 
         ui.SaveMeBarz();
         Assert.Equal(50, Pref("TotalBottles"));
-        Game.Frames(1.1f);
+        Game.Play(1.1f);
         Assert.False(ui.saveMePanel.activeSelf);
         Assert.False(PersonController.stopped);
         Assert.InRange(StatsController.Instance.Score, first, first + 3);
@@ -164,7 +164,7 @@ public class RunRulesTests
         Assert.True(ui.notEnoughGold.activeSelf);
         Assert.Contains("150 Gold Barz", ui.notEnoughText.text);
         Assert.Equal(50, Pref("TotalBottles"));
-        Game.Frames(1.1f);
+        Game.Play(1.1f);
         Assert.True(PersonController.stopped);
         Assert.True(ui.saveMePanel.activeSelf);
 
@@ -172,7 +172,7 @@ public class RunRulesTests
         Assert.False(ui.notEnoughGold.activeSelf);
         ui.SaveMeVideo();
         Assert.Contains("Advertisement: rewardedVideo shown to the end", Game.Log);
-        Game.Frames(1.1f);
+        Game.Play(1.1f);
         Assert.False(ui.saveMePanel.activeSelf);
         Assert.False(PersonController.stopped);
         Assert.InRange(StatsController.Instance.Score, second, second + 3);
@@ -375,11 +375,11 @@ public class RunRulesTests
         Assert.True(blink.Blinking);
         Assert.False(PersonController.stopped);
 
-        Game.Frames(3.8f);
+        Game.Play(3.5f);
         Hit(); // inside the 4 s: costs nothing
         Assert.Equal(1, PersonController.Lives);
         Assert.True(blink.Blinking);
-        Game.Frames(0.2f);
+        Game.Play(0.3f);
         Assert.False(blink.Blinking);
 
         Hit(); // the last life
@@ -387,9 +387,9 @@ public class RunRulesTests
         Assert.True(PersonController.stopped);
         Assert.Equal(1, Pref("TotalGames"));
         var ui = Game.Find<GamePlayUI>("Canvas");
-        Game.Frames(2.8f);
+        Game.Play(2.8f);
         Assert.False(ui.saveMePanel.activeSelf);
-        Game.Frames(0.2f);
+        Game.Play(0.3f);
         Assert.True(ui.saveMePanel.activeSelf);
     }
 }

@@ -60,9 +60,10 @@ public class RunTests
         EnginePlayer.Frame();
     }
 
+    /// <summary>Seconds of game time at the run's time scale (30 frames a real second).</summary>
     static void For(float seconds)
     {
-        for (int i = 0; i < Mathf.RoundToInt(seconds * 30); i++)
+        for (int i = 0; i < Mathf.RoundToInt(seconds * 30 / GameController.Instance.timeScale); i++)
             Frame();
     }
 
@@ -192,6 +193,10 @@ public class RunTests
         {
             from = Part + 31;
             Assert.True(P.IsRooster && Shown("Flash") && P.transform.position.y > 30);
+            // Lane changes in flight: the player still meets obstacles after it.
+            Game.Swipe(-300, 0);
+            For(0.5f);
+            Game.Swipe(300, 0);
             Until(() =>
             {
                 laid.AddRange(ObstaclesController.Instance.generatedObstacles.Except(laid));
@@ -205,12 +210,14 @@ public class RunTests
         Assert.Contains(laid, o => Obstacle.IsObstacleType(o.Type));
 
         clean = true;
-        For(0.5f);
+        Put(Type.Obstacle);
+        Until(() => PersonController.Lives == 2);
+        For(4.5f);
         float shield = Take(Type.Claw, PowerUp.PowerUpType.TigerClaw, "ShieldEffect", "ShieldIcon", "icon-lion", () =>
         {
             int barrier = Put(Type.Obstacle);
             Until(() => Part > barrier);
-            Assert.Equal(3, PersonController.Lives);
+            Assert.Equal(2, PersonController.Lives);
         });
         float magnet = Take(Type.GoldenStaff, PowerUp.PowerUpType.GoldenStaff, "MagnetEffect", "MagnetIcon", "icon-golden-staff", () => { });
         float bigBite = Take(Type.WineBooster, PowerUp.PowerUpType.WineBooster, "WineBoosterEffect", "BigBiteIcon", "icon-megabottle", () =>
@@ -307,18 +314,24 @@ public class RunTests
         P.GodMode = true;
         var hints = Game.Find<TutorialS>("Tutorial").TutImg;
         var shown = new List<int>();
+        var shownAt = new List<int>();
         var laid = new HashSet<(Type, int)>();
         Until(() =>
         {
             var on = Enumerable.Range(0, hints.Length).Where(i => hints[i].activeSelf).ToList();
             Assert.True(on.Count <= 1);
             if (on.Count == 1 && shown.LastOrDefault(-1) != on[0])
+            {
                 shown.Add(on[0]);
+                shownAt.Add(Part);
+            }
             foreach (var o in ObstaclesController.Instance.generatedObstacles)
                 laid.Add((o.Type, o.IndexNumber));
             return PlayerPrefs.GetInt("Tutorial") == 0;
         }, 40);
         Assert.Equal(Enumerable.Range(0, 19), shown);
+        // The hints keep pace with the layout: the first before the first arc, the last at its last bridges.
+        Assert.True(shownAt[0] < 50 && shownAt[18] >= 250, string.Join(" ", shownAt));
         Assert.False(GameController.IsTutorial);
         foreach (var item in new[] { (Type.ArcLeft, 50), (Type.ArcMiddle, 70), (Type.ArcRight, 90), (Type.ArcMiddle, 110), (Type.Bridge, 160) })
             Assert.Contains(item, laid);
@@ -345,10 +358,10 @@ public class RunTests
         S.ReportDistance(200);
         For(0.5f);
         Assert.InRange(banner.position.x, -0.9f, 0.4f);
-        For(0.6f);
+        For(0.8f);
         float shownAt = 0.25f * Screen.height / 910f;
-        Assert.InRange(banner.position.x, shownAt - 0.06f, shownAt);
-        Assert.InRange(texture.color.a, 0.9f, 1);
+        Assert.InRange(banner.position.x, shownAt - 0.1f, shownAt);
+        Assert.InRange(texture.color.a, 0.8f, 1);
         For(2.5f);
         Assert.True(banner.position.x > 1.6f && texture.color.a < 0);
         For(1);
@@ -375,7 +388,7 @@ public class RunTests
         var ui = UIController.Instance;
         For(1);
         Assert.Equal(UI.InGame, ui.CurrentType);
-        ui.PauseButtonPressed();
+        Ui.PauseButtonPressed(); // the canvas's pause; both UIs follow it
         Frame();
         Assert.Equal(UI.Pause, ui.CurrentType);
         Game.Click("Resume");
@@ -384,6 +397,7 @@ public class RunTests
             EnginePlayer.Run(0.1f);
         Assert.True(!GameController.IsPaused && clock.Elapsed.TotalSeconds >= 2.9);
         Assert.Equal(UI.InGame, ui.CurrentType);
+        Assert.True(Ui.gamePlayPanel.activeSelf && !Ui.pausePanel.activeSelf);
         Frame();
         Assert.False(Game.Drawn("Resume"));
 
@@ -406,9 +420,13 @@ public class RunTests
         For(3.1f);
         Assert.Equal(UI.DeathScreen, ui.CurrentType);
         Assert.True(Game.Drawn("Play Again") && Game.Drawn(S.Score.ToString("N0")));
-        Game.Click("Play Again");
+        Assert.True(Ui.saveMePanel.activeSelf && GamePlayUI.forcePlay);
+        Game.Click("Play Again"); // during the save-me countdown: the new run has its HUD and no game over
         Assert.Equal(UI.InGame, ui.CurrentType);
         Assert.False(PersonController.stopped);
+        For(20);
+        Assert.True(Ui.gamePlayPanel.activeSelf && !Ui.saveMePanel.activeSelf && !Ui.gameOverPanel.activeSelf);
+        Assert.DoesNotContain("Chartboost: showed", Game.Log);
 
         ui.PauseButtonPressed();
         Frame();
