@@ -620,6 +620,10 @@ public class PersonController : MonoBehaviour
             }
             
             Person.position = StationaryPosition;
+            // A lane change under way would write its old height back: it ends here, and
+            // UpdateMoving puts the player in its lane.
+            Motion.RemoveMotions(Person.gameObject);
+            turning = 0;
             
             ObstaclesController.ReinitBottles();
 

@@ -164,10 +164,11 @@ public class RunTests
     }
 
     /// <summary>Takes the pickup laid ahead; checks its effect (shown only while it runs) and icons, returns how long it ran.</summary>
-    static float Take(Type pickup, PowerUp.PowerUpType type, string effect, string icon, string uiIcon, Action during)
+    static float Take(Type pickup, PowerUp.PowerUpType type, string effect, string icon, string uiIcon, Action during, Action before = null)
     {
         Put(pickup);
         Assert.False(effect != null && Shown(effect));
+        before?.Invoke();
         Until(() => P.IsPowerUp(type));
         float start = Time.time;
         Frame();
@@ -188,20 +189,33 @@ public class RunTests
 
         // Wormhole on the planned road: rooster flight, no obstacles laid from the pickup to past the portal end.
         var laid = new List<Obstacle>();
+        bool Lay(bool done)
+        {
+            laid.AddRange(ObstaclesController.Instance.generatedObstacles.Except(laid));
+            return done;
+        }
         int from = 0;
+        // Lane changes still under way when the flight starts (into the portal's lane) and when it ends,
+        // and one wholly in flight: the player still meets obstacles after it.
+        Game.Swipe(300, 0);
+        For(0.5f);
         float wormhole = Take(Type.Portal, PowerUp.PowerUpType.WormHole, null, "WormholeIcon", "icon-wormhole", () =>
         {
             from = Part + 31;
+            // The rooster flies below the raised player by the camera's drift.
             Assert.True(P.IsRooster && Shown("Flash") && P.transform.position.y > 30);
-            // Lane changes in flight: the player still meets obstacles after it.
-            Game.Swipe(-300, 0);
-            For(0.5f);
+            Assert.Equal(SpeedProperties.Instance.cameraDeltaY, P.Person.localPosition.y, 1);
             Game.Swipe(300, 0);
-            Until(() =>
-            {
-                laid.AddRange(ObstaclesController.Instance.generatedObstacles.Except(laid));
-                return !P.IsRooster;
-            });
+            For(0.5f);
+            Assert.Equal(SpeedProperties.Instance.cameraDeltaY, P.Person.localPosition.y, 1);
+            Until(() => Lay(P.GetComponent<PowerUp>().Progress > 0.975f));
+            Game.Swipe(-300, 0);
+            Until(() => Lay(!P.IsRooster));
+        }, () =>
+        {
+            Until(() => ObstaclesController.Instance.generatedObstacles.Any(o => o.Type == Type.Portal && o.IndexNumber == mine.Last().at
+                && (o.transform.position - P.transform.position).magnitude < 5));
+            Game.Swipe(-300, 0);
         });
         Assert.True(Shown("Flash"));
         var end = Assert.Single(laid, o => o.Type == Type.PortalEnd).IndexNumber;
