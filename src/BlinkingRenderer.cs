@@ -34,8 +34,8 @@ public class BlinkingRenderer : MonoBehaviour
 		}
 	}
 
-	// Use this for initialization
-	void Start ()
+	// Use this for initialization; Awake comes as the component is added, before anyone sets Blinking
+	void Awake ()
 	{
 		blinking = false;
 	}

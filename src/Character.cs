@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Makes the character model blink. Everything is skipped while characterModel is null, and nothing
-/// shown here assigns it.
+/// Makes the character model blink. Everything is skipped while characterModel, set in the
+/// inspector, is null.
 /// </summary>
 public class Character : MonoBehaviour {
 
-	Transform characterModel;
+	public Transform characterModel;
 
 	bool blinking;
 	float nextBlinkSwitchTime;
@@ -40,8 +40,7 @@ public class Character : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// color1 and color2 are not used. The first switch is timed with the old period, because
-	/// blinkingPeriod is set after nextBlinkSwitchTime.
+	/// color1 and color2 are not used. The first switch comes one period after blinking starts.
 	/// </summary>
 	public void SetBlinking(Color color1, Color color2, float period)
 	{
@@ -50,14 +49,14 @@ public class Character : MonoBehaviour {
 		if(blinking == false)
 		{
 			blinking = true;
-			nextBlinkSwitchTime = Time.time + blinkingPeriod;
+			nextBlinkSwitchTime = Time.time + period;
 			blinkingPhase = 0;
 		}
 		blinkingPeriod = period;
 	}
 	/// <summary>
-	/// Stops blinking and makes the model visible again. This looks under ModelHolder, while Update
-	/// toggles the mesh under InnerHolder.
+	/// Stops blinking and makes the model visible again, the mesh under InnerHolder that Update
+	/// toggles included.
 	/// </summary>
 	public void SetColor(Color color)
 	{
@@ -65,7 +64,7 @@ public class Character : MonoBehaviour {
 			return;
 		blinking = false;
 		CharacterRenderer.enabled = true;
-		if(transform.FindChild ("ModelHolder") != null && transform.FindChild ("ModelHolder").FindChild("dragon_characters_animation") != null && transform.FindChild ("ModelHolder").FindChild("dragon_characters_animation").FindChild("Object22") != null)
-			transform.FindChild ("ModelHolder").FindChild("dragon_characters_animation").FindChild("Object22").GetComponent<Renderer>().enabled = true;
+		if(transform.FindChild ("InnerHolder") != null && transform.FindChild ("InnerHolder").FindChild("dragon_characters_animation") != null && transform.FindChild ("InnerHolder").FindChild("dragon_characters_animation").FindChild("Object22") != null)
+			transform.FindChild ("InnerHolder").FindChild("dragon_characters_animation").FindChild("Object22").GetComponent<Renderer>().enabled = true;
 	}
 }

@@ -41,10 +41,16 @@ public class GamePlayUI : MonoBehaviour
 
     /// <summary>
     /// forcePlay is true only while the save-me countdown or the resume delay runs. SaveMeBarz and
-    /// SaveMeVideo act only while it is true, so a second tap cannot pay or open an ad twice.
+    /// SaveMeVideo act only while it is true and no resume is under way, so a second tap cannot pay
+    /// or open an ad twice.
     /// </summary>
     [HideInInspector]
     public static bool forcePlay = false;
+
+    /// <summary>
+    /// True during the resume delay after a save-me payment or video.
+    /// </summary>
+    private bool resuming;
 
 
     /// <summary>
@@ -746,6 +752,7 @@ public class GamePlayUI : MonoBehaviour
     /// </summary>
     public void SaveMeBarz()
     {
+        if (resuming) return;
         if ((PlayerPrefs.GetInt("TotalBottles") >= 150) && (forcePlay == true))
         {
 
@@ -786,7 +793,7 @@ public class GamePlayUI : MonoBehaviour
     public void SaveMeVideo()
     {
         // The countdown stops first so game over cannot appear while the ad plays.
-        if (forcePlay)
+        if (forcePlay && !resuming)
         {
             StopCoroutine("CountDown");
             forcePlay = false;
@@ -820,7 +827,7 @@ public class GamePlayUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Only Finished grants the resume. Failed restarts the countdown from the seconds left.
+    /// Only Finished grants the resume. Failed or Skipped restarts the countdown from the seconds left.
     /// </summary>
     private void AdCallbackhandler(ShowResult resul)
     {
@@ -830,6 +837,7 @@ public class GamePlayUI : MonoBehaviour
                 StartCoroutine("ResumeGameRentemexStyle");
                 Debug.Log("Ad Finished. Rewarding player...");
                 break;
+            case ShowResult.Skipped:
             case ShowResult.Failed:
                 forcePlay = true;
                 StopCoroutine("CountDown");
@@ -842,19 +850,22 @@ public class GamePlayUI : MonoBehaviour
 
 
     /// <summary>
-    /// forcePlay stays true during the 1 s delay, so the save-me buttons still pass their check.
+    /// forcePlay stays true during the 1 s delay so that time runs; resuming keeps the save-me
+    /// buttons from acting again.
     /// resumed is recorded for ProgressBar. resumeG is set before Reset(1), so it is already true
     /// when Reset runs.
     /// </summary>
     private IEnumerator ResumeGameRentemexStyle()
     {
         forcePlay = true;
+        resuming = true;
         yield return new WaitForSeconds(1f);
 
 
         saveMePanel.SetActive(false);
 
         forcePlay = false;
+        resuming = false;
 
         resumed = StatsController.Instance.Score;
 

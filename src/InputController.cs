@@ -182,11 +182,10 @@ public class InputController : MonoBehaviour
 
         foreach (InputTouch touch in Touches)
         {
-            // A finger that vanished is evaluated with its default position, which usually falls
-            // below the threshold and drops it.
+            // A finger that vanished (a cancelled touch) is dropped without being read as a swipe.
             if (!touch.IsTouchExists || touch.touch.phase == TouchPhase.Moved || touch.touch.phase == TouchPhase.Ended)
             {
-                if (EvaluateTouch(touch))
+                if (!touch.IsTouchExists || EvaluateTouch(touch))
                 {
                     touchesToRemove.Add(touch);
                 }

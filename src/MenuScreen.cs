@@ -271,7 +271,7 @@ public class MenuScreen : MonoBehaviour
             PlayerPrefs.SetInt("StoreArrow", 1);
 		if(Input.GetKeyDown(KeyCode.S))
             PlayerPrefs.SetInt("StoreArrow", 0);
-		if (SelectModeSceneController.Instance != null && SelectModeSceneController.Instance.CurrentType == SelectModeSceneController.UIType.StoreMenu)
+		if (SelectModeSceneController.Instance != null && SelectModeSceneController.Instance.CurrentType == SelectModeSceneController.UIType.StoreMenu && PlayerPrefs.GetInt("StoreArrow") == 0)
 		{
 
 			// Any real scrolling in the store marks the hint as seen.

@@ -190,6 +190,7 @@ public class ObjectsPool : MonoBehaviour
         obj2.obj.parent = Instance.transform;
         obj2.obj.localPosition = Vector3.zero;
         obj2.obj.gameObject.SetActiveRecursively(false);
+        obj2.obj.GetComponent<PushedObject>().Pushed = false;
         obj2.pushed = false;
     }
 }

@@ -749,7 +749,7 @@ public class ObstaclesController : MonoBehaviour
 			}
 		}
 		
-		return lastIndex;
+		return obstacle != null ? obstacle.IndexNumber : lastIndex;
 	}
 
 	static List<ObstacleRequest> GetObstacleRequest(int currIndex)

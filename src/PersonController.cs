@@ -914,11 +914,10 @@ public class PersonController : MonoBehaviour
             Turn(false);
 		}
 		
-		// The stripe bounds are tested here too, so the jump and bend durations are only set when
-		// not in the outermost lane.
-		if (movingUp && CurrentStripe < maxStripe) {
+		// The jump and bend durations follow the speed in every lane.
+		if (movingUp) {
 			UpAnimationDuration();
-		} else if (movingDown && CurrentStripe > minStripe) {
+		} else if (movingDown) {
 			UpAnimationDuration();
 		}
 	}
@@ -1004,6 +1003,7 @@ public class PersonController : MonoBehaviour
         if (!failed)
         {
             failed = true;
+            fallVelocity = new Vector3(0.5f, 0, 5);
             if (Tools.RandomBool)
             {
                 fallPosition.x = person.transform.position.x + UnityEngine.Random.Range(minFallShifted, maxFallShifted);

@@ -65,14 +65,13 @@ public class SelectModeSceneController : MonoBehaviour
 
     public void SetUiType(UIType type)
     {
-        // Clouds are copied by index from the screen being left, so every menu must have at least
-        // as many clouds as the one it replaces, or the loop goes out of range.
+        // Clouds are copied by index from the screen being left, as many as both screens have.
         var current = GetMenu(CurrentType);
         var next = GetMenu(type);
 
         if (current != null && next != null)
         {
-            for (int i = 0; i != next.clouds.Count; ++i)
+            for (int i = 0; i != next.clouds.Count && i != current.clouds.Count; ++i)
             {
                 // Both the wrap-around origin and the current spot are moved, so the clouds keep
                 // drifting from where the old screen left them.

@@ -288,8 +288,8 @@ public class StoreMenuController : MonoBehaviour {
 
             var info = (StoreButtonInfo)(IsChecked ? CheckedInfo : Info);
             // The buy button is drawn first with an empty label, and only this call handles the
-            // click. The "Buy" label further down is a second, purely visual draw in the same
-            // rect, and its result is ignored.
+            // click, for an item not bought yet. The "Buy" label further down is a second, purely
+            // visual draw in the same rect, and its result is ignored.
             if (AudioController.ButtonSound(Tools.ScaledRect(
                     info.buyButtonRect.x,
                     info.buyButtonRect.y + padding,
@@ -299,7 +299,7 @@ public class StoreMenuController : MonoBehaviour {
                     new GUIStyle(OptionsSkin.button) { font = ButtonNameFont, padding = { top = 2 } }
                 )) {
                 Debug.Log("Buy button '" + Name + "' clicked");
-                if (OnBuyButtonClicked != null) {
+                if (!IsBought && OnBuyButtonClicked != null) {
                     OnBuyButtonClicked(this);
                 }
             }

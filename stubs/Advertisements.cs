@@ -7,6 +7,7 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
+        Skipped,
         Finished,
     }
 

@@ -130,6 +130,8 @@ public class OlderMenuTests
         Buy("BMX");
         Assert.Equal(1, PlayerPrefs.GetInt("HoverBoardIsBought"));
         Assert.Equal((int)PersonController.PlayerVehicle.HoverBoard, PlayerPrefs.GetInt("PlayerVehicle"));
+        Buy("BMX"); // bought already: its buy area takes nothing
+        Assert.Equal(50000, StatsController.Instance.TotalBottles);
         Tap(Control("The Fat Dragon").Rect.center);
         Game.Frames(0.1f);
         Assert.Equal((int)PersonController.PlayerVehicle.TheFatDragon, PlayerPrefs.GetInt("PlayerVehicle"));

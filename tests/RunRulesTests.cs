@@ -148,7 +148,9 @@ public class RunRulesTests
         Assert.True(GamePlayUI.forcePlay);
 
         ui.SaveMeBarz();
+        ui.SaveMeBarz(); // a second tap in the resume delay does nothing
         Assert.Equal(50, Pref("TotalBottles"));
+        Assert.False(ui.notEnoughGold.activeSelf);
         Game.Play(1.1f);
         Assert.False(ui.saveMePanel.activeSelf);
         Assert.False(PersonController.stopped);
@@ -171,7 +173,8 @@ public class RunRulesTests
         ui.NotEnoughBack();
         Assert.False(ui.notEnoughGold.activeSelf);
         ui.SaveMeVideo();
-        Assert.Contains("Advertisement: rewardedVideo shown to the end", Game.Log);
+        ui.SaveMeVideo();
+        Assert.Single(Game.Log.Split('\n'), line => line.Contains("Advertisement: rewardedVideo shown to the end"));
         Game.Play(1.1f);
         Assert.False(ui.saveMePanel.activeSelf);
         Assert.False(PersonController.stopped);
