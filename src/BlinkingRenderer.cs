@@ -34,7 +34,7 @@ public class BlinkingRenderer : MonoBehaviour
 		}
 	}
 
-	// Use this for initialization; Awake comes as the component is added, before anyone sets Blinking
+	// Use this for initialization; Awake runs as the component is added, before Blinking is set
 	void Awake ()
 	{
 		blinking = false;
