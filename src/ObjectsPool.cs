@@ -120,34 +120,34 @@ public class ObjectsPool : MonoBehaviour
             return null;
         }
 
-        PoolObject prevObject = null;
+        PoolObject freeObject = null;
 
         for (int i = 0; i != poolObjects[index].Count; i++)
         {
             if (!poolObjects[index][i].pushed)
             {
-                prevObject = poolObjects[index][i];
+                freeObject = poolObjects[index][i];
                 break;
             }
         }
 
         // The pool never grows; when all copies are out Push returns null and callers must handle
         // it.
-        if (prevObject == null)
+        if (freeObject == null)
         {
             Debug.LogWarning(string.Format("PUSH. Not enought pulled objects in pool: {0}", obj.gameObject.name));
             return null;
         }
 
-        prevObject.obj.gameObject.SetActiveRecursively(true);
-        prevObject.obj.GetComponent<PushedObject>().Pushed = true;
+        freeObject.obj.gameObject.SetActiveRecursively(true);
+        freeObject.obj.GetComponent<PushedObject>().Pushed = true;
         // Detached from the pool so it moves in world space independently.
-        prevObject.obj.parent = null;
-        prevObject.obj.position = pos;
-        prevObject.obj.rotation = rot;
-        prevObject.pushed = true;
+        freeObject.obj.parent = null;
+        freeObject.obj.position = pos;
+        freeObject.obj.rotation = rot;
+        freeObject.pushed = true;
 
-        return prevObject.obj;
+        return freeObject.obj;
     }
 
     private static PoolObject GetPoolObject(Transform obj)
@@ -172,25 +172,25 @@ public class ObjectsPool : MonoBehaviour
         // stepped back.
         for (int i = 0; i != obj.childCount; i++)
         {
-            Transform no = obj.GetChild(i);
-            if (PushedObject.IsPushedObject(no.gameObject))
+            Transform child = obj.GetChild(i);
+            if (PushedObject.IsPushedObject(child.gameObject))
             {
-                Pull(no);
+                Pull(child);
                 i--;
             }
         }
 
-        PoolObject obj2 = GetPoolObject(obj);
-        if (obj2 == null)
+        PoolObject poolObject = GetPoolObject(obj);
+        if (poolObject == null)
         {
             Debug.LogWarning(string.Format("PULL. No such object in pool: {0}", obj.gameObject.name));
             return;
         }
 
-        obj2.obj.parent = Instance.transform;
-        obj2.obj.localPosition = Vector3.zero;
-        obj2.obj.gameObject.SetActiveRecursively(false);
-        obj2.obj.GetComponent<PushedObject>().Pushed = false;
-        obj2.pushed = false;
+        poolObject.obj.parent = Instance.transform;
+        poolObject.obj.localPosition = Vector3.zero;
+        poolObject.obj.gameObject.SetActiveRecursively(false);
+        poolObject.obj.GetComponent<PushedObject>().Pushed = false;
+        poolObject.pushed = false;
     }
 }

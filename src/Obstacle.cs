@@ -91,8 +91,8 @@ public class Obstacle : MonoBehaviour
     {
         // PlayerPrefs.GetInt returns 0 when the key is missing, so an unset GameMode counts as
         // mode 0 here. In any other mode no type is a power-up.
-        bool isSurvivalMode = PlayerPrefs.GetInt("GameMode") == 0;
-        return isSurvivalMode && (type == ObstacleType.Claw ||
+        bool isNormalMode = PlayerPrefs.GetInt("GameMode") == 0;
+        return isNormalMode && (type == ObstacleType.Claw ||
                                 type == ObstacleType.WineBooster ||
                                 type == ObstacleType.GoldenStaff ||
                                 type == ObstacleType.Portal);
@@ -305,16 +305,16 @@ public class Obstacle : MonoBehaviour
 
     private int InitPositionByStripe(object indexObj)
     {
-        int i;
+        int stripe;
         if (indexObj == null)
         {
-            i = Random.Range(-1, 2);
+            stripe = Random.Range(-1, 2);
         }
         else
         {
-            i = (int) indexObj;
+            stripe = (int) indexObj;
         }
-        transform.localPosition = new Vector3(i * 9.5f, transform.localPosition.y, transform.localPosition.z);
-        return i;
+        transform.localPosition = new Vector3(stripe * 9.5f, transform.localPosition.y, transform.localPosition.z);
+        return stripe;
     }
 }

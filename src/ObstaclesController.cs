@@ -141,15 +141,15 @@ public class ObstaclesController : MonoBehaviour
 		var noObstaclesParts = new List<int>();
 		foreach (var req in requests)
 		{
-			var bridge = GetObstacle(req.Type);
-			if (bridge == null)
+			var obstacle = GetObstacle(req.Type);
+			if (obstacle == null)
 			{
 				print("obst is null");
 			}
 			// Same window rule as in PlanObstacles: floor(length / 4) parts either side of the
 			// request are kept free.
-			var lenght = Mathf.FloorToInt(bridge.lenght / 4f);
-			if (bridge.lenght < 0.001f) continue;
+			var lenght = Mathf.FloorToInt(obstacle.lenght / TerrainPart.Length);
+			if (obstacle.lenght < 0.001f) continue;
 			// Iterates from -lenght to +lenght inclusive, since the loop stops when diff reaches
 			// lenght + 1.
 			for (var diff = -lenght; diff != lenght + 1; diff++)
@@ -169,14 +169,14 @@ public class ObstaclesController : MonoBehaviour
 		
 		int countAfterSeriesRestart = 0;
 		
-		bool generateAllStripeSeries = false;
+		bool generateOneStripeSeries = false;
 		// The first series slot is one obstacle period in; each later slot adds the period re-read
 		// after Change(), so spacing drifts with the changing frequency.
-		int lastSeriesIndex = obstaclesFreq.Period;
+		int nextSlotIndex = obstaclesFreq.Period;
 		
 		for (int i = 0 ; i != count ; i++)
 		{
-			if (i != lastSeriesIndex)
+			if (i != nextSlotIndex)
 			{
 				continue;
 			}
@@ -185,23 +185,23 @@ public class ObstaclesController : MonoBehaviour
 			doubleStripeFreq.Change();
 			// Series alternate between one-stripe and all-stripe pools; each runs for its length
 			// plus one slots before the flag flips.
-			if ((!generateAllStripeSeries && countAfterSeriesRestart >= allStripesSeriesLenght + 1)
+			if ((!generateOneStripeSeries && countAfterSeriesRestart >= allStripesSeriesLenght + 1)
 				||
-			    (generateAllStripeSeries && countAfterSeriesRestart >= oneStripeSeriesLenght + 1))
+			    (generateOneStripeSeries && countAfterSeriesRestart >= oneStripeSeriesLenght + 1))
 			{
-				generateAllStripeSeries = !generateAllStripeSeries;
+				generateOneStripeSeries = !generateOneStripeSeries;
 				countAfterSeriesRestart = 0;
 				
 				// Leaving a one-stripe series skips 20 parts with no obstacle before the next
 				// series starts.
-				if (!generateAllStripeSeries)
+				if (!generateOneStripeSeries)
 				{
-					lastSeriesIndex = i + 20;
+					nextSlotIndex = i + 20;
 					continue;
 				}
 			}
 			
-			lastSeriesIndex += obstaclesFreq.Period;
+			nextSlotIndex += obstaclesFreq.Period;
 			countAfterSeriesRestart++;
 			
 			// The slot is still counted toward the series even when its part is blocked, so
@@ -211,9 +211,8 @@ public class ObstaclesController : MonoBehaviour
 				continue;
 			}
 			
-			// The flag's name is inverted relative to the pool: true picks one-stripe obstacles,
-			// false picks all-stripe ones.
-			List<Obstacle> innerObstacles = GetObstaclesForEnvironment(generateAllStripeSeries ? oneStripeObstacles : allStripeObstacles, environment);
+			// True picks one-stripe obstacles, false picks all-stripe ones.
+			List<Obstacle> innerObstacles = GetObstaclesForEnvironment(generateOneStripeSeries ? oneStripeObstacles : allStripeObstacles, environment);
 			float[] freqs = innerObstacles.Select(obstacle => obstacle.Frequency).ToArray();
 			var obstacle = innerObstacles[Tools.IntFromProbabilities(freqs)];
 			
@@ -235,7 +234,7 @@ public class ObstaclesController : MonoBehaviour
 
 			// A second copy in another lane is added only while the double-stripe frequency is at
 			// least 0.1, so below that value doubles never appear.
-			if (generateAllStripeSeries && doubleStripeFreq.Frequency >= 0.1f && doubleStripeFreq.Frequency >= Random.value)
+			if (generateOneStripeSeries && doubleStripeFreq.Frequency >= 0.1f && doubleStripeFreq.Frequency >= Random.value)
 			{
 				var newReq = new ObstacleRequest(req);
 				var freeStipes = new List<int>() { -1, 0, 1};
@@ -250,7 +249,7 @@ public class ObstaclesController : MonoBehaviour
 			// blocks index-3 through index+3. Only the Road environment records this.
 			if (obstacle.lenght > 0.001f && environment == BuildingsController.Environment.EnvironmentType.Road)
 			{
-				int lenght = Mathf.FloorToInt(obstacle.lenght / 4f);
+				int lenght = Mathf.FloorToInt(obstacle.lenght / TerrainPart.Length);
 				for (int diff = -lenght ; diff != lenght + 1 ; diff++)
 				{
 					noObstaclesParts.Add(i + startAt + diff);
@@ -258,7 +257,7 @@ public class ObstaclesController : MonoBehaviour
 			}			
 		}
 		
-		List<ObstacleRequest> reqList = 
+		List<ObstacleRequest> alcoholReqs = 
 			GameController.IsSurvival ? PlanAlcoholSurvival(count, startAt, reqs) : PlanAlcoholNormal(count, startAt, reqs);
 
 		#region Powerups
@@ -283,7 +282,7 @@ public class ObstaclesController : MonoBehaviour
 				// is not placed on top of it.
 				int indexReq = obstReqNearest == null ? (i + startAt) : (obstReqNearest.IndexNumber - 5);
 
-				ObstacleRequest alcoReqNearest = NearestObstacle(reqList, indexReq, 2);
+				ObstacleRequest alcoReqNearest = NearestObstacle(alcoholReqs, indexReq, 2);
 
 
 				int randomStripe;
@@ -307,7 +306,7 @@ public class ObstaclesController : MonoBehaviour
 
 		List<ObstacleRequest> fullRequestList = new List<ObstacleRequest>();
 		fullRequestList.AddRange(reqs);
-		fullRequestList.AddRange(reqList);
+		fullRequestList.AddRange(alcoholReqs);
 		fullRequestList.AddRange(pows);
 		requests.AddRange(fullRequestList);
 		return noObstaclesParts;
@@ -324,7 +323,7 @@ public class ObstaclesController : MonoBehaviour
 		var lenthWithoutAlco = speed * 20 / PersonController.Instance.alcoholDecSpeed / 8f;
 		// Before part 1000 the expected gap scales with index / 1000, so bottles come denser early
 		// in survival.
-		var expectation = currentIndex > AlcoholSurvivalDecreacingLenght ? lenthWithoutAlco : lenthWithoutAlco * (currentIndex / 1000f); 
+		var expectation = currentIndex > AlcoholSurvivalDecreacingLenght ? lenthWithoutAlco : lenthWithoutAlco * (currentIndex / (float)AlcoholSurvivalDecreacingLenght); 
 		return currentIndex + Mathf.FloorToInt(Tools.RandomExp(2f, expectation, lenthWithoutAlco));
 	}
 	
@@ -364,7 +363,7 @@ public class ObstaclesController : MonoBehaviour
 
 		bool generateWineSeries = true;
 		// The starting lane is -1, 0 or 1 and then moves one step at a time.
-		int lastSeriesIndex = Random.Range(-1, 2);
+		int lastStripe = Random.Range(-1, 2);
 
 		int nextAlcoIndex = 0;
         
@@ -404,12 +403,12 @@ public class ObstaclesController : MonoBehaviour
 			{
 				if (info.StripeSet)
 				{
-					if (lastSeriesIndex != info.Stripe)
+					if (lastStripe != info.Stripe)
 					{
 						// The number of earlier bottles bent toward the forced lane grows with
 						// both lanes' distance from centre; from -1 to 1 that is 4, so 3 bottles
 						// are reshaped.
-						int series = Mathf.Abs(info.Stripe) * 2 + Mathf.Abs(lastSeriesIndex * 2);
+						int series = Mathf.Abs(info.Stripe) * 2 + Mathf.Abs(lastStripe * 2);
 						for (int j = 0; j != series - 1; j++)
 						{
 							// Reshaping walks back only through consecutive bottles exactly one
@@ -428,28 +427,28 @@ public class ObstaclesController : MonoBehaviour
 							}
 							// Earlier bottles take half-lane steps back toward the old lane,
 							// giving a diagonal line of bottles.
-							reqs[reqs.Count - j - 1].Stripe = info.Stripe + (lastSeriesIndex > info.Stripe ? 1 : -1) * ((j + 1) / 2f);
+							reqs[reqs.Count - j - 1].Stripe = info.Stripe + (lastStripe > info.Stripe ? 1 : -1) * ((j + 1) / 2f);
 						}
 
-						lastSeriesIndex = info.Stripe;
+						lastStripe = info.Stripe;
 					}
 				}
 				else if (nextAlco)
 				{
-					prevLastStrip = lastSeriesIndex;
+					prevLastStrip = lastStripe;
 					// Edge lanes can only move inward; the centre lane moves left or right at
 					// random.
-					if (lastSeriesIndex == -1)
+					if (lastStripe == -1)
 					{
-						lastSeriesIndex += 1;
+						lastStripe += 1;
 					}
-					else if (lastSeriesIndex == 1)
+					else if (lastStripe == 1)
 					{
-						lastSeriesIndex -= 1;
+						lastStripe -= 1;
 					}
 					else
 					{
-						lastSeriesIndex += Tools.RandomBool ? 1 : -1;
+						lastStripe += Tools.RandomBool ? 1 : -1;
 					}
 				}
 
@@ -463,14 +462,14 @@ public class ObstaclesController : MonoBehaviour
 			// smooth.
 			if (nextAlco && reqs.Count > 0 && Mathf.Abs(reqs[reqs.Count - 1].IndexNumber - (i + startAt)) == alcoPeriod)
 			{
-				reqs[reqs.Count - 1].Stripe = (lastSeriesIndex + prevLastStrip) / 2f;
+				reqs[reqs.Count - 1].Stripe = (lastStripe + prevLastStrip) / 2f;
 			}
 			
 			ObstacleRequest request = new ObstacleRequest
 			                          {
 										  IndexNumber = i + startAt,
 										  Type = Obstacle.ObstacleType.Alcohol,
-										  Stripe = lastSeriesIndex,
+										  Stripe = lastStripe,
 										  Height = info.Height
 			                          };
 			
@@ -678,7 +677,7 @@ public class ObstaclesController : MonoBehaviour
 	{
 		// Converts a distance of speed * time into parts at 4 units per part; speed 10 over 2 s
 		// gives 5 parts ahead.
-		int currIndex = currentIndex + (Mathf.RoundToInt((speed * time) / 4f));
+		int currIndex = currentIndex + (Mathf.RoundToInt((speed * time) / TerrainPart.Length));
 		AddObstacleRequest(type, initObject, currIndex);
 	}
 	
@@ -726,8 +725,8 @@ public class ObstaclesController : MonoBehaviour
 	{
 		// Spawned items whose parent is no longer a TerrainPart are treated as recycled and
 		// forgotten.
-		var count = generatedObstacles.Where(obst => obst.transform.parent.GetComponent<TerrainPart>() == null).ToList();
-		foreach(var obst in count)
+		var recycled = generatedObstacles.Where(obst => obst.transform.parent.GetComponent<TerrainPart>() == null).ToList();
+		foreach(var obst in recycled)
 		{
 			generatedObstacles.Remove(obst);
 		}

@@ -172,7 +172,7 @@ public class PersonController : MonoBehaviour
     public float CurrentTerrainPartPercent {
 		get { 
 			// Assumes a terrain part is 4 units long in local z, so 2 units into a part gives 0.5.
-			return (transform.localPosition.z / 4f);
+			return (transform.localPosition.z / TerrainPart.Length);
 		}
 	}
     private bool terrainPartChanged = false;
@@ -192,8 +192,7 @@ public class PersonController : MonoBehaviour
 			if (terrainPartChanged) {
 				return true;
 			}
-			TerrainPart terrainPart = lastTerrainPart;
-			if (currTerrainPart != terrainPart) {
+			if (currTerrainPart != lastTerrainPart) {
 				return true;
 			}
 			return false;
@@ -464,9 +463,7 @@ public class PersonController : MonoBehaviour
 	private float TerrainPartPosition(float time) {
 		float zPos = ZPosition(time);
 		// A terrain part is 4 units long, so TerrainPartPosition floored is an index.
-		float curvatureCoefficient = 4;
-        
-		return zPos / curvatureCoefficient;
+		return zPos / TerrainPart.Length;
 	}
 
 	public float TerrainPartPositionRelative(float pos0, float time0, float time) {
@@ -685,13 +682,13 @@ public class PersonController : MonoBehaviour
 
 			// A jump or duck only clears an obstacle during its first half (time coefficient below
 			// 0.5) and only when the obstacle allows that way; UpDown obstacles accept both.
-			bool pass2 = IsVerticalMovingFirstHalf
+			bool avoidedByVerticalMove = IsVerticalMovingFirstHalf
 				&& ((movingUp && (obstacle.AvoidWay == Obstacle.ObstacleAvoidWay.Up || obstacle.AvoidWay == Obstacle.ObstacleAvoidWay.UpDown))
 			    || (movingDown && (obstacle.AvoidWay == Obstacle.ObstacleAvoidWay.Down || obstacle.AvoidWay == Obstacle.ObstacleAvoidWay.UpDown)));
 
 			// During the rebirth window obstacles are ignored, so Stop is reached at most once per
 			// window from collisions.
-			if(!pass && !pass2 && !rebirth) {
+			if(!pass && !avoidedByVerticalMove && !rebirth) {
 				smashed = true;
 				Stop();
 
