@@ -77,31 +77,31 @@ public class GameController : MonoBehaviour
         // Any index outside 0 to 6 leaves RoosterAnimation at its inspector value.
         int selectedPlayerIndex = PlayerPrefs.GetInt("PlayerVehicle");
 
-        if(selectedPlayerIndex == (int)0)
+        if(selectedPlayerIndex == 0)
         {
             RoosterAnimation = TheFatDragonAnimation;
         }
-        else if (selectedPlayerIndex == (int)1)
+        else if (selectedPlayerIndex == 1)
         {
             RoosterAnimation = HoverBoardAnimation;
         }
-        else if (selectedPlayerIndex == (int)2)
+        else if (selectedPlayerIndex == 2)
         {
             RoosterAnimation = StolenCapeAnimation;
         }
-        else if (selectedPlayerIndex == (int)3)
+        else if (selectedPlayerIndex == 3)
         {
             RoosterAnimation = UFOFromPlutoAnimation;
         }
-        else if (selectedPlayerIndex == (int)4)
+        else if (selectedPlayerIndex == 4)
         {
             RoosterAnimation = Item5Animation;
         }
-        else if (selectedPlayerIndex == (int)5)
+        else if (selectedPlayerIndex == 5)
         {
             RoosterAnimation = Item6Animation;
         }
-        else if (selectedPlayerIndex == (int)6)
+        else if (selectedPlayerIndex == 6)
         {
             RoosterAnimation = Item7Animation;
         }
@@ -135,8 +135,8 @@ public class GameController : MonoBehaviour
 
         AudioController.PlayMusic(Mode == GameMode.Normal ? sceneMusicNormal : sceneMusicSurvival);
 
-        bool view = PlayerPrefs.GetInt("Camera", 0) == 1;
-        PersonController.PersonView = view ? PersonController.ViewType.FirstPerson : PersonController.ViewType.ThirdPerson;
+        bool firstPerson = PlayerPrefs.GetInt("Camera", 0) == 1;
+        PersonController.PersonView = firstPerson ? PersonController.ViewType.FirstPerson : PersonController.ViewType.ThirdPerson;
 
         // skybox
         RenderSettings.skybox = (Mode == GameMode.Normal ? normalSkybox : survivalSkybox);
@@ -173,7 +173,7 @@ public class GameController : MonoBehaviour
 		string characterString = string.Empty;
 		// Character variant inside the chosen vehicle prefab, handed to CheckChar on the template
 		// before it is cloned.
-		int a	=PlayerPrefs.GetInt("PlayerChar");
+		int playerChar	=PlayerPrefs.GetInt("PlayerChar");
 
         switch (PersonController.Vehicle)
         {
@@ -181,37 +181,37 @@ public class GameController : MonoBehaviour
                 ChangeCharacterOnScene(TheFatDragonAnimation, true);
 				// TurnOnChar acts on the template, while the clone already made on the line above
 				// was copied before this call.
-				TheFatDragonAnimation.GetComponent<CheckChar>().TurnOnChar(a);
+				TheFatDragonAnimation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "TheFatDragon"; ;
                 break;
             case PersonController.PlayerVehicle.HoverBoard:
                 ChangeCharacterOnScene(HoverBoardAnimation, true);
-				HoverBoardAnimation.GetComponent<CheckChar>().TurnOnChar(a);
+				HoverBoardAnimation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "HoverBoard"; ;
                 break;
             case PersonController.PlayerVehicle.StolenCape:
                 ChangeCharacterOnScene(StolenCapeAnimation, true);
-				StolenCapeAnimation.GetComponent<CheckChar>().TurnOnChar(a);
+				StolenCapeAnimation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "StolenCape"; ;
                 break;
             case PersonController.PlayerVehicle.UFOFromPluto:
                 ChangeCharacterOnScene(UFOFromPlutoAnimation, true);
-				UFOFromPlutoAnimation.GetComponent<CheckChar>().TurnOnChar(a);
+				UFOFromPlutoAnimation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "UFOFromPluto"; ;
                 break;
             case PersonController.PlayerVehicle.Item5:
                 ChangeCharacterOnScene(Item5Animation, true);
-				Item5Animation.GetComponent<CheckChar>().TurnOnChar(a);
+				Item5Animation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "Item5";
                 break;
             case PersonController.PlayerVehicle.Item6:
                 ChangeCharacterOnScene(Item6Animation, true);
-				Item6Animation.GetComponent<CheckChar>().TurnOnChar(a);
+				Item6Animation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "Item6";
                 break;
             case PersonController.PlayerVehicle.Item7:
                 ChangeCharacterOnScene(Item7Animation, true);
-				Item7Animation.GetComponent<CheckChar>().TurnOnChar(a);
+				Item7Animation.GetComponent<CheckChar>().TurnOnChar(playerChar);
 				characterString = "Item7";
                 break;
 

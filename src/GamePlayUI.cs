@@ -67,7 +67,7 @@ public class GamePlayUI : MonoBehaviour
     /// <summary>
     /// Seconds left in the save-me countdown. It is set to 10 before each fresh start of CountDown.
     /// </summary>
-    private int val = 10;
+    private int secondsLeft = 10;
     /// <summary>
     /// Daily goal. TodayScore adds up across all runs of the same calendar day.
     /// </summary>
@@ -106,18 +106,18 @@ public class GamePlayUI : MonoBehaviour
     /// </summary>
     void SetDay()
     {
-        int c = PlayerPrefs.GetInt("DayNo", 0);
-        int chek = GiveMeDate();
+        int dayNo = PlayerPrefs.GetInt("DayNo", 0);
+        int daysPassed = GiveMeDate();
 
-        if (chek == 1)
+        if (daysPassed == 1)
         {
-            c++;
-            c = Mathf.Clamp(c, 1, 7);
-            PlayerPrefs.SetInt("DayNo", c);
+            dayNo++;
+            dayNo = Mathf.Clamp(dayNo, 1, 7);
+            PlayerPrefs.SetInt("DayNo", dayNo);
             PlayerPrefs.SetInt("TodayScore", 0);
 
         }
-        else if (chek > 1)
+        else if (daysPassed > 1)
         {
             PlayerPrefs.SetInt("DayNo", 1);
             PlayerPrefs.SetInt("TodayScore", 0);
@@ -522,20 +522,20 @@ public class GamePlayUI : MonoBehaviour
         {
             progressBar.SetActive(true);
 
-            int beforeScore;
+            int todayScore;
 
             if (resumed > 0)
             {
-                beforeScore = PlayerPrefs.GetInt("TodayScore") + (StatsController.Instance.Score - resumed);
-                PlayerPrefs.SetInt("TodayScore", beforeScore);
+                todayScore = PlayerPrefs.GetInt("TodayScore") + (StatsController.Instance.Score - resumed);
+                PlayerPrefs.SetInt("TodayScore", todayScore);
             }
             else
             {
-                beforeScore = PlayerPrefs.GetInt("TodayScore") + StatsController.Instance.Score;
-                PlayerPrefs.SetInt("TodayScore", beforeScore);
+                todayScore = PlayerPrefs.GetInt("TodayScore") + StatsController.Instance.Score;
+                PlayerPrefs.SetInt("TodayScore", todayScore);
             }
 
-            pro.fillAmount = ((float)beforeScore / (float)targetScore);
+            pro.fillAmount = ((float)todayScore / targetScore);
 
             if (pro.fillAmount >= 1f)
             {
@@ -544,7 +544,7 @@ public class GamePlayUI : MonoBehaviour
                 notEnoughGold.SetActive(false);
 
                 //set the goldBarz
-                string inttxt = "You just received ";
+                string introText = "You just received ";
                 
                 // Rewards by DayNo are 500, 1000, 1500, 2500, 5000, 7500 and 10000. Any other
                 // value grants nothing and leaves CongText as it was.
@@ -553,37 +553,37 @@ public class GamePlayUI : MonoBehaviour
                 if (chosenDay == 1)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 500);
-                    CongText.text = inttxt + "500 GoldBarz";
+                    CongText.text = introText + "500 GoldBarz";
                 }
                 else if (chosenDay == 2)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 1000);
-                    CongText.text = inttxt + "1000 GoldBarz";
+                    CongText.text = introText + "1000 GoldBarz";
                 }
                 else if (chosenDay == 3)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 1500);
-                    CongText.text = inttxt + "1500 GoldBarz";
+                    CongText.text = introText + "1500 GoldBarz";
                 }
                 else if (chosenDay == 4)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 2500);
-                    CongText.text = inttxt + "2500 GoldBarz";
+                    CongText.text = introText + "2500 GoldBarz";
                 }
                 else if (chosenDay == 5)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 5000);
-                    CongText.text = inttxt + "5000 GoldBarz";
+                    CongText.text = introText + "5000 GoldBarz";
                 }
                 else if (chosenDay == 6)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 7500);
-                    CongText.text = inttxt + "7500 GoldBarz";
+                    CongText.text = introText + "7500 GoldBarz";
                 }
                 else if (chosenDay == 7)
                 {
                     PlayerPrefs.SetInt("TotalBottles", PlayerPrefs.GetInt("TotalBottles") + 10000);
-                    CongText.text = inttxt + "10000 GoldBarz";
+                    CongText.text = introText + "10000 GoldBarz";
                 }
 
 
@@ -591,14 +591,14 @@ public class GamePlayUI : MonoBehaviour
             else
             {
                 //count down
-                val = 10;
+                secondsLeft = 10;
                 StartCoroutine("CountDown");
             }
         }
         else
         {
             progressBar.SetActive(false);
-            val = 10;
+            secondsLeft = 10;
             //count down
             StartCoroutine("CountDown");
         }
@@ -610,7 +610,7 @@ public class GamePlayUI : MonoBehaviour
     {
         congPanel.SetActive(false);
         notEnoughGold.SetActive(false);
-        val = 10;
+        secondsLeft = 10;
 
         //count down
         StartCoroutine("CountDown");
@@ -627,12 +627,12 @@ public class GamePlayUI : MonoBehaviour
         forcePlay = true;
         Time.timeScale = 1;
 
-        while (val > 0)
+        while (secondsLeft > 0)
         {
-            countDownText.text = string.Empty + val;
+            countDownText.text = string.Empty + secondsLeft;
             yield return new WaitForSeconds(Time.timeScale);
-            val--;
-            countDownText.text = string.Empty + val;
+            secondsLeft--;
+            countDownText.text = string.Empty + secondsLeft;
         }
 
         forcePlay = false;
@@ -707,18 +707,18 @@ public class GamePlayUI : MonoBehaviour
 
     string SayThis()
     {
-        // The int overload excludes the upper bound, so num is 0 to 3.
-        int num = Random.Range(0, 4);
+        // The int overload excludes the upper bound, so choice is 0 to 3.
+        int choice = Random.Range(0, 4);
 
-        if (num == 0)
+        if (choice == 0)
         {
             return "Get Back Out There!";
         }
-        else if (num == 1)
+        else if (choice == 1)
         {
             return "I Know You Can Do Better Champ!";
         }
-        else if (num == 2)
+        else if (choice == 2)
         {
             return "Try Again and Turn Up!";
         }
