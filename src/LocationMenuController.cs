@@ -148,7 +148,7 @@ public class LocationMenuController : MonoBehaviour
 		{
 			// Page i sits at start + (i+1)*padding.x + i*(padding.width + size.x); e.g. padding.x
 			// 10, width 20, size 300 puts page 1 at start + 340.
-			Rect rect = Tools.ScaledRect(startPosition.x + (float)(i + 1) * locationsPadding.x + (float)i * locationsPadding.width + (float)i * locationsSize.x, startPosition.y + (float)(i + 1) * locationsPadding.y, locationsSize.x, locationsSize.y, false, false, true);
+			Rect rect = Tools.ScaledRect(startPosition.x + (i + 1) * locationsPadding.x + i * locationsPadding.width + i * locationsSize.x, startPosition.y + (i + 1) * locationsPadding.y, locationsSize.x, locationsSize.y, false, false, true);
 			GUI.BeginGroup(rect);
 			Debug.Log(locationsTextures[i].name + " : " + i + " : " + currentLocation + " : " + handleTap + " : " + (!InputController.Instance.IsTouchHandled));
 			if (GUI.Button(new Rect(0f, 0f, rect.width, rect.height), locationsTextures[i]) && handleTap && !InputController.Instance.IsTouchHandled && !GetLocked(i))
@@ -206,7 +206,7 @@ public class LocationMenuController : MonoBehaviour
 		}
 		// Destination is stPos shifted left by one page stride per index; e.g. stride 330, moving
 		// to index 2 gives stPos.x - 660.
-		float destX = stPos.x + (locationsSize.x + locationsPadding.x + locationsPadding.width) * (float)(currentLocation + ((!next) ? (-1) : 1)) * -1f;
+		float destX = stPos.x + (locationsSize.x + locationsPadding.x + locationsPadding.width) * (currentLocation + ((!next) ? (-1) : 1)) * -1f;
 		Debug.Log(string.Concat(new object[]
 		{
 			"start = ",

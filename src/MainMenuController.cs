@@ -146,26 +146,26 @@ public class MainMenuController : MonoBehaviour
 		{
 			// The first button sits 70 units above buttonsPos; each next one is buttonsPaddingY
 			// lower, so the order of these blocks sets the on-screen order.
-			float num = -70f;
+			float offsetY = -70f;
 			// Sizes are rounded to whole units before scaling so every button gets the same
 			// integer base size.
-			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + num, (float)Mathf.RoundToInt(buttonsSize.x), (float)Mathf.RoundToInt(buttonsSize.y), true, false), "Play"))
+			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + offsetY, Mathf.RoundToInt(buttonsSize.x), Mathf.RoundToInt(buttonsSize.y), true, false), "Play"))
 			{
                 SelectModeSceneController.Instance.SetUiType(SelectModeSceneController.UIType.LocationMenu);
 			}
-			num += buttonsPaddingY;
-			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + num, (float)Mathf.RoundToInt(buttonsSize.x), (float)Mathf.RoundToInt(buttonsSize.y), true, false), "Options"))
+			offsetY += buttonsPaddingY;
+			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + offsetY, Mathf.RoundToInt(buttonsSize.x), Mathf.RoundToInt(buttonsSize.y), true, false), "Options"))
 			{
 				SelectModeSceneController.Instance.SetUiType(SelectModeSceneController.UIType.OptionsMenu);
 			}
 			
-			num += buttonsPaddingY;
-			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + num, (float)Mathf.RoundToInt(buttonsSize.x), (float)Mathf.RoundToInt(buttonsSize.y), true, false), "Stats")) {
+			offsetY += buttonsPaddingY;
+			if (AudioController.ButtonSound(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + offsetY, Mathf.RoundToInt(buttonsSize.x), Mathf.RoundToInt(buttonsSize.y), true, false), "Stats")) {
 				SelectModeSceneController.Instance.SetUiType(SelectModeSceneController.UIType.StatsMenu);
 			}
 			
-			num += buttonsPaddingY;
-			if (GUI.Button(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + num, (float)Mathf.RoundToInt(buttonsSize.x), (float)Mathf.RoundToInt(buttonsSize.y), true, false), "More Games"))
+			offsetY += buttonsPaddingY;
+			if (GUI.Button(Tools.ScaledRect(buttonsPos.x, buttonsPos.y + offsetY, Mathf.RoundToInt(buttonsSize.x), Mathf.RoundToInt(buttonsSize.y), true, false), "More Games"))
 			{
 				// More Games does nothing on platforms other than iPhone.
 				if (Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -176,21 +176,21 @@ public class MainMenuController : MonoBehaviour
 		}
 		else
 		{
-			GUIStyle gUIStyle = new GUIStyle();
-			gUIStyle.alignment = TextAnchor.MiddleCenter;
+			GUIStyle loadingStyle = new GUIStyle();
+			loadingStyle.alignment = TextAnchor.MiddleCenter;
 			GUI.color = Color.green;
-			gUIStyle.normal.textColor = new Color(1f, 1f, 1f);
+			loadingStyle.normal.textColor = new Color(1f, 1f, 1f);
 			// Font size bands match the ones used for the menu skin above.
 			if (Screen.height <= 520) {
-				gUIStyle.fontSize = 35;
+				loadingStyle.fontSize = 35;
 			} else if (Screen.height <= 1200) {
-				gUIStyle.fontSize = 35;
+				loadingStyle.fontSize = 35;
 			} else if (Screen.height >= 2000) {
-				gUIStyle.fontSize = 70;
+				loadingStyle.fontSize = 70;
 			} else {
-				gUIStyle.fontSize = 75;
+				loadingStyle.fontSize = 75;
 			}
-			GUI.Label(Tools.ScaledRect(0, 0, 200, 50, true, true), "Loading...", gUIStyle);
+			GUI.Label(Tools.ScaledRect(0, 0, 200, 50, true, true), "Loading...", loadingStyle);
 		}
 	}
 
@@ -242,8 +242,8 @@ public class MainMenuController : MonoBehaviour
 
 			private static void Loadleaderboard()
 		{
-			Social.LoadScores(LeaderboardID, success => {
-				ProcessLoadedScores(success);
+			Social.LoadScores(LeaderboardID, scores => {
+				ProcessLoadedScores(scores);
 			});
 		}
 		private static void ProcessLoadedScores(IScore[] scores)

@@ -94,17 +94,17 @@ public abstract class MenuListButton
 	/// </summary>
 	public void UncheckAll()
 	{
-		foreach (MenuListButton current in Buttons)
+		foreach (MenuListButton button in Buttons)
 		{
-			current.IsChecked = false;
+			button.IsChecked = false;
 		}
 	}
 
 	public void UnselectAll()
 	{
-		foreach (MenuListButton current in Buttons)
+		foreach (MenuListButton button in Buttons)
 		{
-			current.IsSelected = false;
+			button.IsSelected = false;
 		}
 	}
 

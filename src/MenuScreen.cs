@@ -96,8 +96,8 @@ public class MenuScreen : MonoBehaviour
 
     void Start()
     {
-        // temp of 0 means the dialog button offset has not yet been applied.
-        temp = 0;
+        // dialogButtonsY of 0 means the dialog button offset has not yet been applied.
+        dialogButtonsY = 0;
         dialogParams = new DialogParams {
             MenuSkin = Resources.Load("DM_GUI_Menu_Skin") as GUISkin, 
             InGameMenu = Resources.Load("DM_GUI_In-Game_Menu_Skin") as GUISkin,
@@ -388,7 +388,7 @@ public class MenuScreen : MonoBehaviour
         }
     }
 
-    float temp;
+    float dialogButtonsY;
 
     public void ShowDialog(string label, string message, DialogInfo.DialogButtonsType buttonsType,
         DialogInfo.DialogEventHandler onYes = null, DialogInfo.DialogEventHandler onNo = null, DialogInfo.DialogEventHandler onOk = null)
@@ -415,21 +415,21 @@ public class MenuScreen : MonoBehaviour
         dialogInfo.OnOk += onOk;
         dialogInfo.OnOk += () => { IsDialogShown = false; };
         
-        int fontSizeNoButton = 12;
-        int fontSizeNoLabel = 20;
-        int messageFont = 12;
+        int buttonFontSize = 12;
+        int labelFontSize = 20;
+        int messageFontSize = 12;
         
          // These skins come from Resources and are shared, so the font sizes set here apply
          // wherever the same skins are used.
-         dialogInfo.Params.MenuSkin.button.fontSize = (int)(Screen.width/236f*fontSizeNoButton);
-         dialogInfo.Params.MenuSkin.label.fontSize = (int)(Screen.width/236f*fontSizeNoLabel);
-         dialogInfo.Params.MessageFont.label.fontSize = (int)(Screen.width/236f*messageFont);
+         dialogInfo.Params.MenuSkin.button.fontSize = (int)(Screen.width/236f*buttonFontSize);
+         dialogInfo.Params.MenuSkin.label.fontSize = (int)(Screen.width/236f*labelFontSize);
+         dialogInfo.Params.MessageFont.label.fontSize = (int)(Screen.width/236f*messageFontSize);
         
         // dialogParams is shared between dialogs, so the 50-unit drop is worked out once and
         // reused rather than added on every call.
-        if (temp == 0)
-            temp = dialogInfo.Params.ButtonsRect.y + 50;
-        dialogInfo.Params.ButtonsRect.y = temp;
+        if (dialogButtonsY == 0)
+            dialogButtonsY = dialogInfo.Params.ButtonsRect.y + 50;
+        dialogInfo.Params.ButtonsRect.y = dialogButtonsY;
     }
 
     void ShowDialog()

@@ -132,7 +132,7 @@ public class OptionsController : MonoBehaviour
         // size lifts the track to line up with it.
         GUI.skin.horizontalSliderThumb.fixedWidth = Tools.ScaleScalar(sliderThumbSize + 2);
         GUI.skin.horizontalSliderThumb.fixedHeight = Tools.ScaleScalar(sliderThumbSize);
-        GUI.skin.horizontalSlider.padding = new RectOffset(0, 0, -(int)Mathf.CeilToInt(Tools.ScaleScalar(sliderThumbSize / 5)), 0);
+        GUI.skin.horizontalSlider.padding = new RectOffset(0, 0, -Mathf.CeilToInt(Tools.ScaleScalar(sliderThumbSize / 5)), 0);
 
         float y = 0;
 

@@ -33,13 +33,13 @@ public class SelectModeSceneController : MonoBehaviour
         }
     }
 
-    private void SetMenuVisibility(UIType type, bool v)
+    private void SetMenuVisibility(UIType type, bool visible)
     {
         // GetMenu returns null for None, and dereferencing it here fails before the null check;
         // only the six real menu types may be passed.
         var obj = GetMenu(type).gameObject;
         if (obj != null)
-            obj.SetActiveRecursively(v);
+            obj.SetActiveRecursively(visible);
     }
 
     private void HideMenu(UIType type)

@@ -38,10 +38,10 @@ public class StatsMenuController : MonoBehaviour
             normal = new GUIStyleState() { textColor = new Color(0, 1, 1) }
         };
 
-        int f = 15;
+        int headerFontSize = 15;
         // Font size scales with screen width: 15 points at 236 px wide, so a 1920 px wide screen
         // gives (int)(1920 / 236 * 15) = 122.
-        headerStyle.fontSize = (int)(Screen.width / 236f * f);
+        headerStyle.fontSize = (int)(Screen.width / 236f * headerFontSize);
         GUI.Label(Tools.ScaleRect(singleHeaderRect, true, false), "Single Fly", headerStyle);
         var singleDic = new Dictionary<string, string>()
         {
@@ -50,11 +50,11 @@ public class StatsMenuController : MonoBehaviour
            {"Max Gems:", string.Format("{0}", StatsController.Instance.MaxBottles)},
         };
 
-        int fp = 15;
+        int singleFontSize = 15;
         // These lines change the shared menuSkin asset itself, so the new button and label sizes
         // stay in effect for anything else drawn with that skin.
-        GUI.skin.button.fontSize = (int)(Screen.width / 236f * fp);
-        GUI.skin.label.fontSize = (int)(Screen.width / 236f * fp);
+        GUI.skin.button.fontSize = (int)(Screen.width / 236f * singleFontSize);
+        GUI.skin.label.fontSize = (int)(Screen.width / 236f * singleFontSize);
         MenuScreen.DisplayListPair(singleDic, menuSkin, inGameSkin.font, menuSkin.font,
                                    singleTextRect, singleTextPadding);
 
@@ -66,12 +66,12 @@ public class StatsMenuController : MonoBehaviour
            {"Total Gems:", string.Format("{0:N0}", StatsController.Instance.TotalBottles)},
         };
 
-        int ft = 15;
+        int totalFontSize = 15;
         // This resize takes place after both headers are drawn, so it only applies on the next
         // OnGUI call.
-        headerStyle.fontSize = (int)(Screen.width / 236f * ft);
-        GUI.skin.button.fontSize = (int)(Screen.width / 236f * ft);
-        GUI.skin.label.fontSize = (int)(Screen.width / 236f * ft);
+        headerStyle.fontSize = (int)(Screen.width / 236f * totalFontSize);
+        GUI.skin.button.fontSize = (int)(Screen.width / 236f * totalFontSize);
+        GUI.skin.label.fontSize = (int)(Screen.width / 236f * totalFontSize);
         MenuScreen.DisplayListPair(totalDic, menuSkin, inGameSkin.font, menuSkin.font,
                                    totalTextRect, totalTextPadding);
 

@@ -592,7 +592,7 @@ public class StoreMenuController : MonoBehaviour {
     {
         var y = 0f;
         GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(y), Screen.width, Screen.height));
-        var buttonsInfo = new MenuScreen.ButtonsSeriesInfo
+        var seriesInfo = new MenuScreen.ButtonsSeriesInfo
         {
             buttonsPadding = new Rect(0, 0, 0, buttonsPadding),
             labelBottomPadding = labelsBottomPadding,
@@ -605,7 +605,7 @@ public class StoreMenuController : MonoBehaviour {
                 WormHoleButtonId,
                 WineBoosterButtonId,
                 TigerClawButtonId
-            }), buttonsInfo, handleTap);
+            }), seriesInfo, handleTap);
         GUI.EndGroup();
 
         GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(y), Screen.width, Screen.height));
@@ -616,14 +616,14 @@ public class StoreMenuController : MonoBehaviour {
                 StolenCapeButtonId,
                 UFOFromPlutoButtonId,
                 Item5ButtonId
-            }), buttonsInfo, handleTap);
+            }), seriesInfo, handleTap);
         GUI.EndGroup();
 
         GUI.BeginGroup(new Rect(0, Tools.ScaleScalar(y), Screen.width, Screen.height));
         y += GetComponent<MenuScreen>().DisplayButtonsSeries("Unlock Levels", StoreButton.Instance.GetButtonsById(new List<string>
             {
                 SurvivalModeButtonId
-            }), buttonsInfo, handleTap);
+            }), seriesInfo, handleTap);
         GUI.EndGroup();
 
 

@@ -178,12 +178,12 @@ public class UIController : MonoBehaviour
 		}
 	}
 	
-	void SetMenuVisibility(UIType type, bool v)
+	void SetMenuVisibility(UIType type, bool visible)
 	{
 		Transform menuTransform = GetMenu (type);
 		if(menuTransform != null)
 		{
-			menuTransform.gameObject.SetActiveRecursively(v);
+			menuTransform.gameObject.SetActiveRecursively(visible);
 		}
 	}
 	
@@ -291,9 +291,9 @@ public class UIController : MonoBehaviour
     void DrawDeathScreenMenu()
     {
         GUI.skin = menuSkin;
-        int normalScreenWidth = 15;
-        menuSkin.button.fontSize = (int)(Screen.width / 236f * normalScreenWidth);
-        menuSkin.label.fontSize = (int)(Screen.width / 236f * normalScreenWidth);
+        int normalTextSize = 15;
+        menuSkin.button.fontSize = (int)(Screen.width / 236f * normalTextSize);
+        menuSkin.label.fontSize = (int)(Screen.width / 236f * normalTextSize);
 
         // The death-screen buttons sit 15 units below the pause-menu button positions that they
         // share.
@@ -399,9 +399,9 @@ public class UIController : MonoBehaviour
 		GUIStyle myButtonStyle = new GUIStyle(GUI.skin.button);
 		myButtonStyle.active.textColor = handleTap ? new Color(0.2f, 0.0f, 0.0f) : Color.white;
 		
-		int normalScreenWidth = 15;
+		int normalTextSize = 15;
         {
-            myButtonStyle.fontSize = (int)(Screen.width / 236f * normalScreenWidth);
+            myButtonStyle.fontSize = (int)(Screen.width / 236f * normalTextSize);
         }
 
         float additionalPaddingY = 0f;
