@@ -21,13 +21,13 @@ public class CheckChar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the slot at cn is left active; an index outside the array hides every character.
+	/// Only the slot at charIndex is left active; an index outside the array hides every character.
 	/// </summary>
-	public void TurnOnChar(int cn)
+	public void TurnOnChar(int charIndex)
 	{
 		for(int i = 0; i < charac.Length; i++ )
 		{
-			if (i != cn)
+			if (i != charIndex)
 			{
 				charac[i].SetActive(false);
 			}

@@ -79,15 +79,15 @@ public class MainMenu : MonoBehaviour {
 #endif
 	}
 
-    bool runn;
-    int cc;
+    bool tapWindowOpen;
+    int tapCount;
 
     public void Connect()
     {
-        if (runn == true)
+        if (tapWindowOpen == true)
         {
-            cc++;
-            if (cc == 50)
+            tapCount++;
+            if (tapCount == 50)
             {
                 pan.SetActive(true);
                 getLink();
@@ -95,17 +95,17 @@ public class MainMenu : MonoBehaviour {
         }
         else
         {
-            cc = 1;
+            tapCount = 1;
             StartCoroutine("Cli");
         }
     }
 
     IEnumerator Cli()
     {
-        runn = true;
+        tapWindowOpen = true;
         yield return new WaitForSeconds(20f);
-        runn = false;
-        cc = 0;
+        tapWindowOpen = false;
+        tapCount = 0;
     }
     public void getLink()
     {
@@ -125,17 +125,17 @@ public class MainMenu : MonoBehaviour {
         s11.text = www.text;
 
     }
-    bool dont;
+    bool canTurnOff;
     IEnumerator DontTurnOff()
     {
-        dont = false;
+        canTurnOff = false;
         yield return new WaitForSeconds(2f);
-        dont = true;
+        canTurnOff = true;
     }
 
     public void TurnOff()
     {
-        if (dont)
+        if (canTurnOff)
         {
             pan.SetActive(false);
         }

@@ -160,9 +160,9 @@ public class Store : MonoBehaviour
 	}
 	void TurnOffCars()
 	{
-		foreach(GameObject cha in Cars)
+		foreach(GameObject car in Cars)
 		{
-			cha.SetActive(false);
+			car.SetActive(false);
 		}
 	}
 
